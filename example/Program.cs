@@ -54,11 +54,8 @@ static class Program
 		string name = equals < 0 ? rest : rest.Substring(0, equals), value = equals < 0 ? null : rest.Substring(equals + 1);
 		if (kind == "menu")
 		{
-			var method = typeof(WELVANO.Tools).Assembly.GetTypes().SelectMany(t => t.GetMethods(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
-				.FirstOrDefault(m => m.GetCustomAttributes<MenuItemAttribute>().Any(a => a.menuItem == rest));
-			if (method == null)
+			if (!EditorHost.Menu(typeof(WELVANO.Tools).Assembly, rest))
 				return "no menu item has the path '" + rest + "'";
-			method.Invoke(null, null);
 		}
 		else if (kind == "click")
 			EditorHost.Click(rest);

@@ -6,6 +6,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using UnityEngine;
 
@@ -33,6 +34,20 @@ namespace UnityEditor
 		public static void Set(string label, string value)
 		{
 			edits[label] = value;
+		}
+
+		/// <summary>
+		/// Runs the method of that assembly whose [MenuItem] has that path, as the editor's menu
+		/// does; false where none has it.
+		/// </summary>
+		public static bool Menu(Assembly assembly, string path)
+		{
+			var method = assembly.GetTypes().SelectMany(t => t.GetMethods(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
+				.SingleOrDefault(m => m.GetCustomAttributes<MenuItemAttribute>().Any(a => a.menuItem == path));
+			if (method == null)
+				return false;
+			method.Invoke(null, null);
+			return true;
 		}
 
 		/// <summary>Draws every open window, then runs and clears EditorApplication.delayCall.</summary>

@@ -6,7 +6,6 @@
  */
 using System;
 using System.IO;
-using System.Linq;
 using System.Reflection;
 using System.Runtime.ExceptionServices;
 using System.Runtime.Loader;
@@ -45,11 +44,9 @@ namespace WELVANO.Tests
 			}
 		}
 
-		/// <summary>Runs the method whose [MenuItem] has that path, as the editor's menu does.</summary>
 		public static void Menu(string path)
 		{
-			typeof(Tools).Assembly.GetTypes().SelectMany(t => t.GetMethods(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
-				.Single(m => m.GetCustomAttributes<MenuItemAttribute>().Any(a => a.menuItem == path)).Invoke(null, null);
+			Assert.True(EditorHost.Menu(typeof(Tools).Assembly, path), "no menu item has the path " + path);
 		}
 
 		/// <summary>What the open windows show in one repaint, and what runs after it prints.</summary>
