@@ -414,8 +414,8 @@ namespace WELVANO
 					GUILayout.Button(global::DrameTo.Local.Localization.Instance.Get("Platform not supported"));
 					GUI.backgroundColor = Color.white;
 					// The vertical group must be closed before the early return, or the layout
-					// Begin/End calls would not pair up. bPluginsDone is not updated on this path
-					// and keeps its previous value.
+					// Begin/End calls would not pair up. No plugins are ready for this target.
+					bPluginsDone = false;
 					EditorGUILayout.EndVertical();
 					return;
 				}
@@ -458,9 +458,9 @@ namespace WELVANO
 				}
 				EditorGUI.EndDisabledGroup();
 
-				// The && means the Refresh button is drawn only while managed libraries are
-				// missing. Clearing both lists makes the next repaint check again.
-				if (!bManagedLibIncluded && GUILayout.Button(global::DrameTo.Local.Localization.Instance.Get("Refresh")))
+				// The Refresh button is drawn while any library is missing. Clearing both lists
+				// makes the next repaint check again.
+				if ((!bNativeLibIncluded || !bManagedLibIncluded) && GUILayout.Button(global::DrameTo.Local.Localization.Instance.Get("Refresh")))
 				{
 					this.lostNativeLib = null;
 					this.lostManagedLib = null;
