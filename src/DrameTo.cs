@@ -204,26 +204,26 @@ namespace WELVANO
 				{
 					if (ScriptingImplementation_Type != null && SetPropertyInt_Method != null && GetPropertyInt_Method != null)
 					{
-						int iL2CPhoneINDEX = (int)System.Enum.Parse(ScriptingImplementation_Type, "IL2CPP", true);
-						int mono2xPhoneINDEX = (int)System.Enum.Parse(ScriptingImplementation_Type, "Mono2x", true);
+						int il2cppIndex = (int)System.Enum.Parse(ScriptingImplementation_Type, "IL2CPP", true);
+						int mono2xIndex = (int)System.Enum.Parse(ScriptingImplementation_Type, "Mono2x", true);
 
 						object obj = GetPropertyInt_Method.Invoke(null, new object[] { "ScriptingBackend", BuildTargetGroup.iOS });
 						if (obj != null)
 						{
 							// The boxed enum is converted to an int through its string form.
 							int val = int.Parse(obj.ToString());
-							if (val == iL2CPhoneINDEX)
+							if (val == il2cppIndex)
 								eScriptBackend = ScriptBackend.IL2CPP;
-							else if (val == mono2xPhoneINDEX)
+							else if (val == mono2xIndex)
 								eScriptBackend = ScriptBackend.Mono2x;
 							eScriptBackend = (ScriptBackend)EditorGUILayout.EnumPopup("Script Backend", eScriptBackend);
 
 
 							int toSet = 0;
 							if (eScriptBackend == ScriptBackend.IL2CPP)
-								toSet = iL2CPhoneINDEX;
+								toSet = il2cppIndex;
 							else if (eScriptBackend == ScriptBackend.Mono2x)
-								toSet = mono2xPhoneINDEX;
+								toSet = mono2xIndex;
 							// The popup's choice is written back immediately, so the user's edit
 							// takes effect in the same repaint.
 							SetPropertyInt_Method.Invoke(null, new object[] { "ScriptingBackend", toSet, BuildTargetGroup.iOS });
@@ -245,24 +245,24 @@ namespace WELVANO
 				{
 					if (ScriptingImplementation_Type != null && SetPropertyInt_Method != null && GetPropertyInt_Method != null)
 					{
-						int iL2CP_AndINDEX = (int)System.Enum.Parse(ScriptingImplementation_Type, "IL2CPP", true);
-						int mono2x_AndINDEX = (int)System.Enum.Parse(ScriptingImplementation_Type, "Mono2x", true);
+						int il2cppIndex = (int)System.Enum.Parse(ScriptingImplementation_Type, "IL2CPP", true);
+						int mono2xIndex = (int)System.Enum.Parse(ScriptingImplementation_Type, "Mono2x", true);
 
 						object obj = GetPropertyInt_Method.Invoke(null, new object[] { "ScriptingBackend", BuildTargetGroup.Android });
 						if (obj != null)
 						{
 							int val = int.Parse(obj.ToString());
-							if (val == iL2CP_AndINDEX)
+							if (val == il2cppIndex)
 								eScriptBackend = ScriptBackend.IL2CPP;
-							else if (val == mono2x_AndINDEX)
+							else if (val == mono2xIndex)
 								eScriptBackend = ScriptBackend.Mono2x;
 							eScriptBackend = (ScriptBackend)EditorGUILayout.EnumPopup("Script Backend", eScriptBackend);
 
 							int toSet = 0;
 							if (eScriptBackend == ScriptBackend.IL2CPP)
-								toSet = iL2CP_AndINDEX;
+								toSet = il2cppIndex;
 							else if (eScriptBackend == ScriptBackend.Mono2x)
-								toSet = mono2x_AndINDEX;
+								toSet = mono2xIndex;
 							SetPropertyInt_Method.Invoke(null, new object[] { "ScriptingBackend", toSet, BuildTargetGroup.Android });
 
 							// Backend and package must agree. For example, IL2CPP with an Android
