@@ -47,20 +47,20 @@ namespace WELVANO
 			EditorWindow.GetWindow(typeof(DrameTo), false, "WELVANOTools");
 
 			// Locale
-			global::DrameTo.Local.Localization.eLocale eLocale = global::DrameTo.Local.Localization.eLocale.en_US;
+			Localization.eLocale eLocale = Localization.eLocale.en_US;
 			string localePreference = EditorPrefs.GetString("welvano_locale", "en_US");
 
 			// Enum.Parse throws on a stored name that is not in eLocale, including an empty
 			// string; the empty catch keeps en_US in that case.
 			try
 			{
-				eLocale = (global::DrameTo.Local.Localization.eLocale)Enum.Parse(typeof(global::DrameTo.Local.Localization.eLocale), localePreference);
+				eLocale = (Localization.eLocale)Enum.Parse(typeof(Localization.eLocale), localePreference);
 			}
 			catch (Exception)
 			{
 			}
 
-			global::DrameTo.Local.Localization.Instance.SetLocale(eLocale);
+			Localization.Instance.SetLocale(eLocale);
 		}
 
 
@@ -94,7 +94,7 @@ namespace WELVANO
 		/// Static, so it survives repaints. When the value read back matches neither IL2CPP nor
 		/// Mono2x, the previous choice stays in place.
 		/// </summary>
-		private static DrameTo.ScriptBackend eScriptBackend = DrameTo.ScriptBackend.Unknown;
+		private static ScriptBackend eScriptBackend = ScriptBackend.Unknown;
 
 		/// <summary>
 		/// Unsupported, together with the null lists below, forces the first plugin check to run.
@@ -231,14 +231,14 @@ namespace WELVANO
 							// non-Mono2x backend.
 							if (eScriptBackend != ScriptBackend.Mono2x && (Application.unityVersion.StartsWith("5.0") || Application.unityVersion.StartsWith("5.1")))
 							{
-								EditorGUILayout.HelpBox(global::DrameTo.Local.Localization.Instance.Get("Recommend mono legacy"), MessageType.Info);
+								EditorGUILayout.HelpBox(Localization.Instance.Get("Recommend mono legacy"), MessageType.Info);
 							}
 						}
 					}
 				}
 				else if (WELVANOTools.IsIPhoneTarget(eWELVANOTarget) && !Application.unityVersion.StartsWith("4.7"))
 				{
-					EditorGUILayout.HelpBox(global::DrameTo.Local.Localization.Instance.Get("Recommend mono legacy"), MessageType.Info);
+					EditorGUILayout.HelpBox(Localization.Instance.Get("Recommend mono legacy"), MessageType.Info);
 				}
 
 				if (WELVANOTools.IsAndroidTarget(eWELVANOTarget) && (Application.unityVersion.StartsWith("5") || Application.unityVersion.StartsWith("20")))
@@ -272,22 +272,22 @@ namespace WELVANO
 							{
 								if (eWELVANOTarget == WELVANOTarget.Android_IL2CPP)
 								{
-									EditorGUILayout.HelpBox(global::DrameTo.Local.Localization.Instance.Get("Recommend mono"), MessageType.Info);
+									EditorGUILayout.HelpBox(Localization.Instance.Get("Recommend mono"), MessageType.Info);
 								}
 								else if (eWELVANOTarget == WELVANOTarget.Android)
 								{
-									EditorGUILayout.HelpBox(global::DrameTo.Local.Localization.Instance.Get("Package is not for android il2cpp"), MessageType.Error);
+									EditorGUILayout.HelpBox(Localization.Instance.Get("Package is not for android il2cpp"), MessageType.Error);
 								}
 								else if (eWELVANOTarget != WELVANOTarget.Android_IL2CPP && eWELVANOTarget != WELVANOTarget.Unsupported)
 								{
-									EditorGUILayout.HelpBox(global::DrameTo.Local.Localization.Instance.Get("Android il2cpp vr is not supported"), MessageType.Error);
+									EditorGUILayout.HelpBox(Localization.Instance.Get("Android il2cpp vr is not supported"), MessageType.Error);
 								}
 							}
 							else
 							{
 								if (eWELVANOTarget == WELVANOTarget.Android_IL2CPP)
 								{
-									EditorGUILayout.HelpBox(global::DrameTo.Local.Localization.Instance.Get("Package is for android il2cpp"), MessageType.Error);
+									EditorGUILayout.HelpBox(Localization.Instance.Get("Package is for android il2cpp"), MessageType.Error);
 								}
 							}
 						}
@@ -295,7 +295,7 @@ namespace WELVANO
 				}
 				else if (eWELVANOTarget == WELVANOTarget.Android_IL2CPP)
 				{
-					EditorGUILayout.HelpBox(global::DrameTo.Local.Localization.Instance.Get("Package is for android il2cpp"), MessageType.Error);
+					EditorGUILayout.HelpBox(Localization.Instance.Get("Package is for android il2cpp"), MessageType.Error);
 				}
 				if ((WELVANOTools.IsIPhoneTarget(eWELVANOTarget) || eWELVANOTarget == WELVANOTarget.Android_IL2CPP) && (Application.unityVersion.StartsWith("5") || Application.unityVersion.StartsWith("20")))
 				{
@@ -303,12 +303,12 @@ namespace WELVANO
 					// while the backend is IL2CPP, so bStripEngineCode otherwise keeps its last
 					// value, which starts as false.
 					bStripEngineCodeProperty = typeof(PlayerSettings).GetProperty("stripEngineCode");
-					if (eScriptBackend == DrameTo.ScriptBackend.IL2CPP && bStripEngineCodeProperty != null) {
+					if (eScriptBackend == ScriptBackend.IL2CPP && bStripEngineCodeProperty != null) {
 						bStripEngineCode = (bool)bStripEngineCodeProperty.GetValue (null, null);
 						bStripEngineCode = EditorGUILayout.Toggle ("Strip Engine Code", bStripEngineCode);
 						bStripEngineCodeProperty.SetValue (null, bStripEngineCode, null);
 						if (bStripEngineCode) {
-							EditorGUILayout.HelpBox (global::DrameTo.Local.Localization.Instance.Get ("Strip Engine Code Disable"), MessageType.Error);
+							EditorGUILayout.HelpBox (Localization.Instance.Get ("Strip Engine Code Disable"), MessageType.Error);
 						}
 					}
 				}
@@ -322,7 +322,7 @@ namespace WELVANO
 					PlayerSettings.strippingLevel = eStrippingLevel;
 					if (eStrippingLevel != StrippingLevel.Disabled)
 					{
-						EditorGUILayout.HelpBox(global::DrameTo.Local.Localization.Instance.Get("Stripping Disable"), MessageType.Error);
+						EditorGUILayout.HelpBox(Localization.Instance.Get("Stripping Disable"), MessageType.Error);
 					}
 				}
 				bDevelopmentBuild = EditorUserBuildSettings.development;
@@ -330,7 +330,7 @@ namespace WELVANO
 				EditorUserBuildSettings.development = bDevelopmentBuild;
 				if (!bDevelopmentBuild)
 				{
-					EditorGUILayout.HelpBox(global::DrameTo.Local.Localization.Instance.Get("Development Build Enable"), MessageType.Error);
+					EditorGUILayout.HelpBox(Localization.Instance.Get("Development Build Enable"), MessageType.Error);
 				}
 
 				// Example: with a development build, Mono2x and Disabled stripping the result is
@@ -362,7 +362,7 @@ namespace WELVANO
 							PlayerSettings.colorSpace = eColorSpace;
 						if (PlayerSettings.colorSpace == UnityEngine.ColorSpace.Linear)
 						{
-							EditorGUILayout.HelpBox(global::DrameTo.Local.Localization.Instance.Get("Gamma Tip"), MessageType.Warning);
+							EditorGUILayout.HelpBox(Localization.Instance.Get("Gamma Tip"), MessageType.Warning);
 						}
 					}
 				}
@@ -371,14 +371,14 @@ namespace WELVANO
 					// Forced on every repaint with no control to turn it off; the warning explains
 					// why.
 					PlayerSettings.Android.forceSDCardPermission = true;
-					EditorGUILayout.HelpBox(global::DrameTo.Local.Localization.Instance.Get("Write Access Tip"), MessageType.Warning);
+					EditorGUILayout.HelpBox(Localization.Instance.Get("Write Access Tip"), MessageType.Warning);
 				}
 
 				// Auto Config appears only while settings are incomplete. The background color is
 				// reset to white so later controls are not tinted.
 				if (!bBuildSettingsDone) {
 					GUI.backgroundColor = Color.red;
-					if (GUILayout.Button (global::DrameTo.Local.Localization.Instance.Get ("Auto Config")))
+					if (GUILayout.Button (Localization.Instance.Get ("Auto Config")))
 					{
 						AutoConfig ();
 					}
@@ -411,7 +411,7 @@ namespace WELVANO
 				if (eWELVANOTarget == WELVANOTarget.Unsupported)
 				{
 					GUI.backgroundColor = Color.red;
-					GUILayout.Button(global::DrameTo.Local.Localization.Instance.Get("Platform not supported"));
+					GUILayout.Button(Localization.Instance.Get("Platform not supported"));
 					GUI.backgroundColor = Color.white;
 					// The vertical group must be closed before the early return, or the layout
 					// Begin/End calls would not pair up. No plugins are ready for this target.
@@ -460,7 +460,7 @@ namespace WELVANO
 
 				// The Refresh button is drawn while any library is missing. Clearing both lists
 				// makes the next repaint check again.
-				if ((!bNativeLibIncluded || !bManagedLibIncluded) && GUILayout.Button(global::DrameTo.Local.Localization.Instance.Get("Refresh")))
+				if ((!bNativeLibIncluded || !bManagedLibIncluded) && GUILayout.Button(Localization.Instance.Get("Refresh")))
 				{
 					this.lostNativeLib = null;
 					this.lostManagedLib = null;
@@ -472,7 +472,7 @@ namespace WELVANO
 				if (!bPluginsDone) {
 					GUI.backgroundColor = Color.red;
 					// The click result is ignored; the red button serves as a visible banner.
-					GUILayout.Button (global::DrameTo.Local.Localization.Instance.Get ("Reimport Tip"));
+					GUILayout.Button (Localization.Instance.Get ("Reimport Tip"));
 					GUI.backgroundColor = Color.white;
 				}
 				else {
@@ -492,7 +492,7 @@ namespace WELVANO
 				EditorGUILayout.BeginVertical(textAreaStyle, GUILayout.MinHeight(10));
 				{
 					EditorGUILayout.LabelField("Manual Steps", EditorStyles.boldLabel);
-					GUILayout.Label(global::DrameTo.Local.Localization.Instance.Get("Follow Step Tip"));
+					GUILayout.Label(Localization.Instance.Get("Follow Step Tip"));
 				}
 
 				EditorGUILayout.EndVertical();
@@ -511,15 +511,15 @@ namespace WELVANO
 				EditorGUILayout.LabelField("Start Build", EditorStyles.boldLabel);
 				if (!canBuild && bBuildSettingsDone && bPluginsDone)
 				{
-					GUILayout.Label(global::DrameTo.Local.Localization.Instance.Get("Build Tip"));
+					GUILayout.Label(Localization.Instance.Get("Build Tip"));
 				}
 				else if(bBuildSettingsDone && bPluginsDone)
 				{
 					EditorGUILayout.BeginVertical();
 					{
 						EditorGUILayout.BeginHorizontal();
-						GUILayout.Label(global::DrameTo.Local.Localization.Instance.Get("Manual Build Tip"));
-						if (GUILayout.Button(global::DrameTo.Local.Localization.Instance.Get("Build here")))
+						GUILayout.Label(Localization.Instance.Get("Manual Build Tip"));
+						if (GUILayout.Button(Localization.Instance.Get("Build here")))
 						{
 							if (!BuildPipeline.isBuildingPlayer)
 							{
@@ -530,13 +530,13 @@ namespace WELVANO
 							}
 						}
 						EditorGUILayout.EndHorizontal();
-						GUILayout.Label(global::DrameTo.Local.Localization.Instance.Get("Player Folder Tip"));
+						GUILayout.Label(Localization.Instance.Get("Player Folder Tip"));
 					}
 					EditorGUILayout.EndVertical();
 				}
 				else {
 					GUI.backgroundColor = Color.red;
-					GUILayout.Button(global::DrameTo.Local.Localization.Instance.Get("Not Ready Tip"));
+					GUILayout.Button(Localization.Instance.Get("Not Ready Tip"));
 					GUI.backgroundColor = Color.white;
 				}
 

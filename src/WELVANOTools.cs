@@ -5,6 +5,7 @@ using System.Collections.Generic;
 using System.Reflection;
 using UnityEditor;
 using UnityEngine;
+using DrameTo.Local;
 
 namespace WELVANO
 {
@@ -341,7 +342,7 @@ namespace WELVANO
         {
             EditorGUI.BeginDisabledGroup(true);
             GUI.backgroundColor = Color.green;
-            GUILayout.Button(global::DrameTo.Local.Localization.Instance.Get("Done"));
+            GUILayout.Button(Localization.Instance.Get("Done"));
             GUI.backgroundColor = Color.white;
             EditorGUI.EndDisabledGroup();
         }
